@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class BB_Settings : ScriptableObject
+{
+    public int BrickHealth;
+}
