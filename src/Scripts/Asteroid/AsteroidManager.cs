@@ -28,6 +28,11 @@ public class AsteroidManager : MonoBehaviour
         }
     }
 
+    void Start()
+    {
+        SpawnAsteroids(asteroidCount);
+    }
+
     void Update()
     {
         if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.Q))
