@@ -36,7 +36,7 @@ public static class Program
         }
     }
 
-    // One command; each runs at least one frame.
+    // One command; each runs its frames and one more, so that a scene it loads is on the screen.
     public static void Do(string line)
     {
         string[] words = line.Trim().Split(' ', 2);
@@ -81,8 +81,9 @@ public static class Program
                 break;
         }
         keys.ForEach(Input.Press);
-        for (int frame = 0; frame < System.Math.Max(1, System.Math.Round(seconds / Scenes.Step)); frame++) Engine.Frame(Scenes.Step);
+        for (int frame = 0; frame < System.Math.Round(seconds / Scenes.Step); frame++) Engine.Frame(Scenes.Step);
         keys.ForEach(Input.Release);
+        Engine.Frame(Scenes.Step);
     }
 
     static string Shown(string name) => GameObject.Find(name)?.GetComponent<TMP_InputField>().text;
