@@ -103,7 +103,7 @@ public static class Program
         lines.Add($"Level {level}: {GameObject.Find("HeaderText").GetComponent<TextMeshProUGUI>().text}");
         lines.Add($"Check button: {manager.checkButtonText.text} {manager.checkButton.GetComponent<Image>().color}");
         lines.Add("Buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Select(b => b.name)));
-        lines.Add("Open: " + string.Join(", ", new[] { "levelPassedScreen", "hintScreen", "LoseScreen", "WinScreen" }.Where(n => GameObject.Find(n) != null)));
+        lines.Add("Open: " + string.Join(", ", new[] { "levelPassedScreen", "hintScreen", "LoseScreen", "WinScreen", "WarningText" }.Where(n => GameObject.Find(n) != null)));
         if (GameObject.Find("hintScreen") != null) lines.Add("Hint: " + Shown("HintText"));
         if (manager.scoreText != null) lines.Add(manager.scoreText.text);
         lines.Add($"Time scale: {Time.timeScale}");
