@@ -17,7 +17,7 @@ public class AsteroidTests
         StartAtLevel1("asteroids");
         Assert.Equal("3 3 3 1 1", Sizes);
         Assert.All(Asteroids, a => Assert.Equal(0.2f * a.size, a.transform.GetChild(0).localScale.x, 3));
-        Assert.All(Asteroids, a => Assert.True(Mathf.Abs(a.transform.position.x) <= 14f * 8 / 9 && Mathf.Abs(a.transform.position.y) <= 7));
+        Assert.All(Asteroids, a => Assert.True(Mathf.Abs(a.transform.position.x) <= 14f * 8 / 9 && Mathf.Abs(a.transform.position.y) <= 7 && a.transform.position.z == 0));
         AsteroidMover first = Asteroids[0];
         Vector3 start = first.transform.position;
         Program.Do("run 0.5");
@@ -96,7 +96,7 @@ public class AsteroidTests
         Assert.True(missile == null);
 
         Ship.Instance.ResetPlayer();
-        Near(Vector3.zero, Ship.Instance.transform.position);
+        Near(new Vector3(), Ship.Instance.transform.position);
         Assert.Equal(0, Ship.Instance.transform.rotation.eulerAngles.z);
     }
 

@@ -35,7 +35,6 @@ public class LessonTests
         Assert.Equal(info.Description, Find<TMP_InputField>("DescriptionText").text);
         Assert.Equal(info.BeforeCode, Find<TMP_InputField>("BeforeCode").text);
         Assert.Equal(info.AfterCode, Find<TMP_InputField>("AfterCode").text);
-        Assert.Equal(info.Hint, GameObject.Find("Canvas").GetComponentsInChildren<TMP_InputField>(true)[4].text);
         Assert.Equal(Words.UI_TestTheCode, Text("checkButtonText"));
         Assert.Equal("Enter the missing line...", Text("Placeholder"));
         Assert.Equal(new Color(r, g, b, 1), Find<Image>("Header").color);
@@ -70,6 +69,7 @@ public class LessonTests
 
         Program.Do("click showHintButton");
         Assert.True(Open("hintScreen"));
+        Assert.Equal("The missing line is: GameManager.Instance.ActivateLoseScreen();", Find<TMP_InputField>("HintText").text);
         Assert.Equal(Words.UI_ClickHereToHideAnswer, Text("showHintText"));
         Program.Do("click showHintButton");
         Assert.False(Open("hintScreen"));

@@ -184,7 +184,6 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect = 16f / 9;
 

@@ -139,13 +139,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T AddComponent<T>() where T : Component
-        {
-            var c = (T)Add(typeof(T));
-            Engine.Wake(this);
-            return c;
-        }
-
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -178,7 +171,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -234,7 +226,6 @@ namespace UnityEngine
         }
 
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
-        public Vector3 up => rotation * Vector3.up;
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? translation : rotation * translation;
         public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation *= Quaternion.Euler(xAngle, yAngle, zAngle);
     }
