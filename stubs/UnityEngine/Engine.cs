@@ -31,7 +31,7 @@ namespace UnityEngine
         // Every object destroyed, every scene builder and listener gone, the clocks and keys back at the start.
         public static void Reset()
         {
-            objects.Where(g => g.transform.parent == null).ToList().ForEach(Object.DestroyImmediate);
+            DestroyRoots(true);
             pending.Clear();
             coroutines.Clear();
             touching.Clear();
@@ -67,12 +67,15 @@ namespace UnityEngine
         {
             int index = nextScene;
             nextScene = -1;
-            objects.Where(g => g.transform.parent == null && !g.persistent).ToList().ForEach(Object.DestroyImmediate);
+            DestroyRoots(false);
             loading = true;
             Scenes[index]();
             loading = false;
             objects.ToList().ForEach(Wake);
         }
+
+        static void DestroyRoots(bool persistentToo) =>
+            objects.Where(g => g.transform.parent == null && (persistentToo || !g.persistent)).ToList().ForEach(Object.DestroyImmediate);
 
         // Awake of each behaviour of an active object that has not had it, in the order the objects were made.
         internal static void Wake(GameObject root)
@@ -96,11 +99,11 @@ namespace UnityEngine
         // Two colliders under different root objects that start to overlap tell the behaviours on their objects and above.
         static void Contacts()
         {
-            var colliders = Object.FindObjectsOfType<CircleCollider2D>().Where(c => !c.dying).ToList();
+            CircleCollider2D[] colliders = Object.FindObjectsOfType<CircleCollider2D>();
             var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
                     Vector3 apart = a.transform.position - b.transform.position;

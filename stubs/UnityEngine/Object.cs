@@ -92,11 +92,10 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj)
         {
-            Mark(obj);
             if (obj is GameObject g)
             {
                 foreach (Transform child in g.transform) DestroyImmediate(child.gameObject);
-                g.components.ForEach(c => c.destroyed = true);
+                g.components.ForEach(c => c.dying = c.destroyed = true);
                 g.transform.SetParent(null, false);
                 Engine.objects.Remove(g);
             }
@@ -104,7 +103,7 @@ namespace UnityEngine
             {
                 c.gameObject.components.Remove(c);
             }
-            obj.destroyed = true;
+            obj.dying = obj.destroyed = true;
         }
 
         public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).persistent = true;
