@@ -344,14 +344,14 @@ public class GameManager : MonoBehaviour
         if (LevelManager.Instance != null && LevelManager.Instance.currentLevel + 1 <= finalLevel)
         {
             LevelManager.Instance.currentLevel += 1;
-            currentLevel = (int)LevelManager.Instance.currentLevel;
+            currentLevel = LevelManager.Instance.currentLevel;
 
             if (currentLevel > LevelManager.Instance.currentMaxLevel)
             {
                 LevelManager.Instance.currentMaxLevel = currentLevel;
             }
 
-            SceneManager.LoadScene((int)currentLevel);
+            SceneManager.LoadScene(currentLevel);
         }
         else
         {
@@ -364,9 +364,9 @@ public class GameManager : MonoBehaviour
         if (LevelManager.Instance != null && LevelManager.Instance.currentLevel - 1 >= 0)
         {
             LevelManager.Instance.currentLevel -= 1;
-            currentLevel = (int)LevelManager.Instance.currentLevel;
+            currentLevel = LevelManager.Instance.currentLevel;
 
-            SceneManager.LoadScene((int)currentLevel);
+            SceneManager.LoadScene(currentLevel);
         }
         else
         {
@@ -376,7 +376,7 @@ public class GameManager : MonoBehaviour
 
     public void GoToStartingLevel()
     {
-        SceneManager.LoadScene((int)currentLevel);
+        SceneManager.LoadScene(currentLevel);
     }
 
     string noSpaceText(string targetText)

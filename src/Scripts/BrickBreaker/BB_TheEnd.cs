@@ -83,29 +83,25 @@ public class BB_TheEnd : MonoBehaviour
 
     public void AlternatingRows(Slider value)
     {
-        float result = (float)value.value;
-        BrickFormationCreator.Instance.rowDifference = result / 2;
+        BrickFormationCreator.Instance.rowDifference = value.value / 2;
         _BB.GetBall();
     }
 
     public void RowsCount(Slider value)
     {
-        float result = (float)value.value;
-        BrickFormationCreator.Instance.rows = (int)result;
+        BrickFormationCreator.Instance.rows = (int)value.value;
         _BB.GetBall();
     }
 
     public void ColumnsCount(Slider value)
     {
-        float result = (float)value.value;
-        BrickFormationCreator.Instance.columns = (int)result;
+        BrickFormationCreator.Instance.columns = (int)value.value;
         _BB.GetBall();
     }
 
     public void DistanceBetweenRows(Slider value)
     {
-        float result = (float)value.value;
-        BrickFormationCreator.Instance.yDistance = result;
+        BrickFormationCreator.Instance.yDistance = value.value;
         _BB.GetBall();
     }
 }
