@@ -74,9 +74,9 @@ public class GameManager : MonoBehaviour
         _Canvas = GameObject.Find("Canvas");
 
         // Get all components that is a child of our parent game object in the scene
-        RectTransform[] mgFind = _Canvas.GetComponentsInChildren<RectTransform>(true);
+        RectTransform[] canvasChildren = _Canvas.GetComponentsInChildren<RectTransform>(true);
 
-        foreach (var item in mgFind)
+        foreach (var item in canvasChildren)
         {
             switch (item.name)
             {

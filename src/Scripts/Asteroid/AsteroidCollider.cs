@@ -5,27 +5,27 @@ public class AsteroidCollider : MonoBehaviour
 {
     void OnTriggerEnter2D(Collider2D other)
     {
-        int rw = PlayerController.Instance.RewardLevel;
+        int rewardLevel = PlayerController.Instance.RewardLevel;
 
-        if (other.gameObject.CompareTag("Player") && rw >= 7)
+        if (other.gameObject.CompareTag("Player") && rewardLevel >= 7)
         {
             GameManager.Instance.ActivateLoseScreen();
             return;
         }
 
-        if (other.gameObject.CompareTag("Missile") && rw >= 8)
+        if (other.gameObject.CompareTag("Missile") && rewardLevel >= 8)
         {
             Destroy(other.transform.parent.gameObject);
 
-            if (rw >= 9)
+            if (rewardLevel >= 9)
             {
-                float _size = GetComponent<AsteroidMover>().size;
-                if (_size > 1.5f)
+                float size = GetComponent<AsteroidMover>().size;
+                if (size > 1.5f)
                 {
-                    AsteroidManager.Instance.SpawnNewAsteroids(true, transform, _size);
+                    AsteroidManager.Instance.SpawnNewAsteroids(true, transform, size);
                 }
 
-                if (rw >= 10)
+                if (rewardLevel >= 10)
                 {
                     AsteroidManager.Instance.CheckRemaining(true);
                 }

@@ -54,9 +54,9 @@ public class BrickFormationCreator : MonoBehaviour
             materialType = Random.Range(0, 5);
             yDistance = Random.Range(1, 3) / 2f;
             int extraRow = yDistance == 0.5f ? 3 : 0;
-            int n = rowDifference == 0 ? 1 : 0;
+            int extraColumn = rowDifference == 0 ? 1 : 0;
             rows = Random.Range(3, 4 + extraRow);
-            columns = Random.Range(7, 9 + n);
+            columns = Random.Range(7, 9 + extraColumn);
         }
 
         ClearChildren();
